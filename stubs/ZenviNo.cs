@@ -90,11 +90,13 @@ namespace ZenviNo
     {
         public DataType DataType;
 
-        protected override void OnDropDown(EventArgs e)
+        // Lists the jobs' output names on focus, before the list drops down: Mono sizes the list
+        // before it calls OnDropDown, so names added there show only from the second drop-down on.
+        protected override void OnEnter(EventArgs e)
         {
             Items.Clear();
             Items.AddRange(Cthread.Jobs.Values.SelectMany(job => job.OutPuts.Keys).ToArray<object>());
-            base.OnDropDown(e);
+            base.OnEnter(e);
         }
     }
 
