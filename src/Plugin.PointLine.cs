@@ -57,9 +57,9 @@ namespace ZenviNo
                 }
                 if (Linkstring2 != null)
                 {
-                    // A new contour is built on each run, so the drawn line always matches the
-                    // current input.
-                    Line1 = new HXLDCont();
+                    // The contour is rebuilt in place on each run, as the crosses are, so the drawn
+                    // line always matches the current input and no earlier contour is left behind.
+                    if (Line1 == null) Line1 = new HXLDCont();
                     DataType dataType = UI_PointLine.Instance.linkControls2.DataType;
                     sender2 = unitCell.GeOutPutParamByName(Linkstring2, dataType);
                     inputLine1 = (QLine)sender2;
@@ -117,9 +117,10 @@ namespace ZenviNo
             }
             catch
             {
-                // Any failure while fetching or drawing is only reported here. The step continues
-                // with whatever values the fields held before.
+                // Any failure while fetching or drawing is reported here and fails the step, so no
+                // result is computed from the values of an earlier run.
                 UI_Out.M_instance.Output("获取对象失败", System.Drawing.Color.Red);
+                throw;
             }
         }
         public void GetFootOfPerpendicular(out double linepointX, out double linepointY)

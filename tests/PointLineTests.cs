@@ -90,10 +90,14 @@ public class PointLineTests
     }
 
     [Fact]
-    public void MissingLinkedOutputIsReportedAndWithoutLineRunFails()
+    public void MissingLinkedOutputIsReportedAndRunFails()
     {
-        Job("缺少", new QLine(new QPoint(0, 0), new QPoint(10, 0)), 3, 4);
+        var job = Job("缺少", new QLine(new QPoint(0, 0), new QPoint(10, 0)), 3, 4);
         Assert.Contains("获取对象失败", Run(Step("缺少", "点线构建1", "图像1.图像", "直线9.直线", "点1.X", "点1.Y"), false));
+        var tool = Step("缺少", "点线构建2", Links);
+        Run(tool, true);
+        job.OutPuts.Remove("点1.X");
+        Assert.Contains("获取对象失败", Run(tool, false));
     }
 
     [Fact]
