@@ -99,7 +99,7 @@ namespace ZenviNo
                 {
                     if (UI_PointLine.Instance.Visible == true)
                     {
-                        UI_PointLine.Instance.hWindow_Final1.DispObj((HObject)Line1, "green");
+                        UI_PointLine.Instance.hWindow_Final1.DispObj(Line1, "green");
                     }
                 }
                 // A zero X or Y is taken to mean no point was linked, so no cross is drawn. The
@@ -187,7 +187,7 @@ namespace ZenviNo
                 commonResult.Tooltype = this.ModuleParam.tooltype;
                 commonResult.Q_X = linepointX;
                 commonResult.Q_Y = linepointY;
-                commonResult.Distance = (double)distanpl;
+                commonResult.Distance = distanpl;
                 // The same commonResult instance is reused on every run. Later steps see its
                 // fields overwritten, not a new object.
                 ResultsList.Add(commonResult);
