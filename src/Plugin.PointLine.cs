@@ -141,10 +141,10 @@ namespace ZenviNo
                 // Projection parameter t = dot(P - start, start - end) / |start - end|^2. For
                 // example, with start (0,0), end (10,0) and point (3,4): t = -30 / 100 = -0.3, so
                 // the foot is (0,0) + (-0.3)*(-10,0) = (3,0).
-                double num = (pointx1 - inputLine1.起点.X) * (inputLine1.起点.X - inputLine1.终点.X) + (pointy1 - inputLine1.起点.Y) * (inputLine1.起点.Y - inputLine1.终点.Y);
-                num /= lineVectorX * lineVectorX + lineVectorY * lineVectorY;
-                linepointX = inputLine1.起点.X + num * lineVectorX;
-                linepointY = inputLine1.起点.Y + num * lineVectorY;
+                double t = (pointx1 - inputLine1.起点.X) * (inputLine1.起点.X - inputLine1.终点.X) + (pointy1 - inputLine1.起点.Y) * (inputLine1.起点.Y - inputLine1.终点.Y);
+                t /= lineVectorX * lineVectorX + lineVectorY * lineVectorY;
+                linepointX = inputLine1.起点.X + t * lineVectorX;
+                linepointY = inputLine1.起点.Y + t * lineVectorY;
 
                 // A foot with either coordinate equal to 0 is treated as unset and is not drawn,
                 // though it is still returned and published.
