@@ -39,7 +39,7 @@ namespace ZenviNo
         [NonSerialized]
         private HXLDCont Point;
         [NonSerialized]
-        private HXLDCont Point1;
+        private HXLDCont Foot;
         internal void Getimage()
         {
             try
@@ -150,11 +150,11 @@ namespace ZenviNo
                 // though it is still returned and published.
                 if (linepointX != 0 && linepointY != 0)
                 {
-                    if (Point1 == null) Point1 = new HXLDCont();
+                    if (Foot == null) Foot = new HXLDCont();
                     if (UI_PointLine.Instance.Visible == true)
                     {
-                        Point1.GenCrossContourXld(linepointX, linepointY, 10, 0);
-                        UI_PointLine.Instance.hWindow_Final1.DispObj(Point1, "blue");
+                        Foot.GenCrossContourXld(linepointX, linepointY, 10, 0);
+                        UI_PointLine.Instance.hWindow_Final1.DispObj(Foot, "blue");
                     }
                 }
             }
