@@ -196,7 +196,7 @@ namespace ZenviNo
                 AddOutPutParam("垂足X坐标", DataType.Double.ToString(), linepointX);
                 AddOutPutParam("垂足Y坐标", DataType.Double.ToString(), linepointY);
                 AddOutPutParam("点线距离", DataType.Double.ToString(), distanpl);
-                UI_PointLine.Instance.ResulenumX.Value = distanpl.ToString();
+                UI_PointLine.Instance.cNumericDistance.Value = distanpl.ToString();
                 UI_PointLine.Instance.cNumericX.Value = linepointX.ToString();
                 UI_PointLine.Instance.cNumericY.Value = linepointY.ToString();
 

@@ -8,7 +8,7 @@ namespace ZenviNo
     {
         public static UI_PointLine Instance;
         public LinkControls linkControls1, linkControls2, linkControls3, linkControls4, linkControls5;
-        public CNumeric ResulenumX, cNumericX, cNumericY;
+        public CNumeric cNumericDistance, cNumericX, cNumericY;
         public HWindow_Final hWindow_Final1 = new HWindow_Final { Dock = DockStyle.Fill };
         private readonly TableLayoutPanel panel = new TableLayoutPanel { Dock = DockStyle.Left, ColumnCount = 2, AutoSize = true };
 
@@ -22,7 +22,7 @@ namespace ZenviNo
             linkControls3 = Link("点X", DataType.Double, tool.Linkstring3, link => tool.Linkstring3 = link);
             linkControls4 = Link("点Y", DataType.Double, tool.Linkstring4, link => tool.Linkstring4 = link);
             linkControls5 = Link("角度", DataType.Double, tool.Linkstring5, link => tool.Linkstring5 = link);
-            ResulenumX = Add("点线距离", new CNumeric());
+            cNumericDistance = Add("点线距离", new CNumeric());
             cNumericX = Add("垂足X坐标", new CNumeric());
             cNumericY = Add("垂足Y坐标", new CNumeric());
             Controls.Add(hWindow_Final1);

@@ -71,7 +71,7 @@ public class PointLineTests
         var result = Assert.Single(job.ResultsDic["点线构建1"]);
         Assert.Equal(new object[] { 8, "点线", 5.0, 0.0, 2.0 }, new object[] { result.ProjectId, result.Tooltype, result.Q_X, result.Q_Y, result.Distance });
         var form = UI_PointLine.Instance;
-        Assert.Equal(new[] { "2", "5", "0" }, new[] { form.ResulenumX.Value, form.cNumericX.Value, form.cNumericY.Value });
+        Assert.Equal(new[] { "2", "5", "0" }, new[] { form.cNumericDistance.Value, form.cNumericX.Value, form.cNumericY.Value });
     }
 
     [Fact]
